@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using CYBEREL.WMS.Common;
-using CYBEREL.WMS.Common.SystemTypes;
+using static CYBEREL.WMS.Common.SystemTypes;
 using CYBEREL.WMS.Database;
 using CYBEREL.WMS.Database.Client;
 

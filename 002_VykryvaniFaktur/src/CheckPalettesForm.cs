@@ -248,15 +248,15 @@ namespace VykryvaniFaktur
                             if (Convert.ToDecimal(tbl.Rows[0]["StockWeight"]) > (this.numericUpDown1.Value + _weightToleranceKG) || Convert.ToDecimal(tbl.Rows[0]["StockWeight"]) < (this.numericUpDown1.Value - _weightToleranceKG))
                             {
                                 // The mismatch route asks for the inspection code and passes the
-                                // Mismatch state.
-                                CheckPalettesBarcodeForm frm = new CheckPalettesBarcodeForm("KONTROLA!\r\nNačtěte kód pro potvrzení.", KONTROLA_CODE, SystemTypes.States.Mismatch, "Nesedící váha!", this.numericUpDown1.Value, (int)tbl.Rows[0]["ID"]);
+                                // ERROR state.
+                                CheckPalettesBarcodeForm frm = new CheckPalettesBarcodeForm("KONTROLA!\r\nNačtěte kód pro potvrzení.", KONTROLA_CODE, SystemTypes.States.ERROR, "Nesedící váha!", this.numericUpDown1.Value, (int)tbl.Rows[0]["ID"]);
                                 frm.ShowDialog();
                             }
                             else
                             {
-                                // The match route asks for the ramp code, passes the Finished
-                                // state and sends no error text.
-                                CheckPalettesBarcodeForm frm = new CheckPalettesBarcodeForm("RAMPA!\r\nNačtěte kód pro potvrzení.", RAMPA_CODE, SystemTypes.States.Finished, string.Empty, this.numericUpDown1.Value, (int)tbl.Rows[0]["ID"]);
+                                // The match route asks for the ramp code, passes the OK state
+                                // and sends no error text.
+                                CheckPalettesBarcodeForm frm = new CheckPalettesBarcodeForm("RAMPA!\r\nNačtěte kód pro potvrzení.", RAMPA_CODE, SystemTypes.States.OK, string.Empty, this.numericUpDown1.Value, (int)tbl.Rows[0]["ID"]);
                                 frm.ShowDialog();
                             }
                             // The fields are cleared and focus is reset only after the modal

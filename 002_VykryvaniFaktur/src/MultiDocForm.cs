@@ -224,7 +224,7 @@ namespace VykryvaniFaktur
         /// present in several types therefore always resolves to the earliest one. docTyp ends up
         /// SKMP when nothing is found, so callers must check the row count rather than the type.
         /// </summary>
-        private DataTable loadDoc(string cisloDoc, string sklad, out PackCountForm.DocType docTyp)
+        internal static DataTable loadDoc(string cisloDoc, string sklad, out PackCountForm.DocType docTyp)
         {
             DataTable loaded = new DataTable();
             docTyp = PackCountForm.DocType.FV;
