@@ -589,8 +589,7 @@ namespace VykryvaniFaktur
                     Location lo = new Location(code);
                     string query = string.Empty;
 
-                    // The ToExpedition and Blocked columns are read here, but the checks below use
-                    // lo.Blocked from the parsed code, not these columns.
+                    // A blocked location is refused by the Blocked column of the row read here.
                     DataTable dt1 = DatabaseClient.ExecuteQuery("SELECT Locations.ID as LocationsID, ToExpedition, Blocked " +
                                                                 "FROM CYBEREL_WMS.dbo.Locations " +
                                                                 "LEFT JOIN CYBEREL_WMS.dbo.Halls ON Halls.ID = Locations.RefHall " +
@@ -601,7 +600,7 @@ namespace VykryvaniFaktur
                                                                 new SQLParameter("@Floor", lo.Floor),
                                                                 new SQLParameter("@Window", lo.Window)).Tables[0];
 
-                    if (lo.Blocked)
+                    if (dt1 != null && dt1.Rows.Count > 0 && Convert.ToBoolean(dt1.Rows[0]["Blocked"]))
                     {
                         MessageBox.Show("Lokace je blokovaná!", "Chyba", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                         this.textBoxLocation.Focus();

@@ -416,7 +416,7 @@ namespace VykryvaniFaktur
                             // The unit is the literal 'Ks' here, while the grouping is still by
                             // SKMPpol.MJ, so different MJ values give separate rows that carry the
                             // same unit.
-                            allItems.Merge(DatabaseClient.ExecuteQuery("SELECT Skz.ID as SkzID, Skz.EAN, SKMPpol.Kod, 'Ks', SUM(ISNULL(SKMPpol.Mnozstvi, 0)) as Mnozstvi, " +
+                            allItems.Merge(DatabaseClient.ExecuteQuery("SELECT Skz.ID as SkzID, Skz.EAN, SKMPpol.Kod, 'Ks' as MJ, SUM(ISNULL(SKMPpol.Mnozstvi, 0)) as Mnozstvi, " +
                                                                 "0 as VPrKontrolPoc,\r\n" +
                                                         "'----' as Location, 1 as LocationOrder\r\n" +
                                                                 "FROM SKMPpol " +

@@ -269,6 +269,7 @@ namespace VykryvaniFaktur
                                                 FROM SKz 
                                                 LEFT JOIN CYBEREL_WMS.dbo.Locations ON Locations.ID = (SELECT TOP (1) Locations.ID 
 																								                FROM CYBEREL_WMS.dbo.Locations  
+																								                INNER JOIN CYBEREL_WMS.dbo.Halls ON Halls.ID = Locations.RefHall 
 																								                INNER JOIN CYBEREL_WMS.dbo.LocationItems ON Locations.ID = LocationItems.RefLocation 
 																								                WHERE LocationItems.RefPhSKz = Skz.ID AND LocationItems.Amount > 0 AND Locations.ToExpedition = 1 " + _halls + @" ORDER BY Locations.[Order] ASC)
                                                 LEFT JOIN CYBEREL_WMS.dbo.Halls ON Halls.ID = Locations.RefHall
@@ -452,8 +453,6 @@ namespace VykryvaniFaktur
                                 }
                             }
 
-                            string command = string.Empty;
-
                             // The transfer row is written to the WMS first; the local counts below
                             // change only after this call returns without throwing.
                             DatabaseClient.ExecuteNonQuery(
@@ -465,8 +464,6 @@ namespace VykryvaniFaktur
                                                 new SQLParameter{Name="@movementType", Value = 201}, 
                                                 new SQLParameter{Name="@user", Value = UserObject.Instance.ID}, 
                                                 new SQLParameter{Name="@terminal", Value = UserObject.Instance.Terminal}});  
-
-                            DatabaseClient.ExecuteNonQuery(command, null);
 
                             // The loaded count is kept in the local row so the next EAN lookup
                             // sees the reduced remainder. When a row is fully loaded it is

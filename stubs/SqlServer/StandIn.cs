@@ -128,6 +128,8 @@ namespace SqlServerStandIn
 
         private BatchRunner Run()
         {
+            if (string.IsNullOrWhiteSpace(CommandText))
+                throw new InvalidOperationException("CommandText property has not been initialized");
             Dictionary<string, object> variables = new Dictionary<string, object>();
             foreach (DbParameter parameter in _parameters.Parameters)
                 variables[parameter.ParameterName.ToLowerInvariant()] = parameter.Value;

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using CYBEREL.WMS.Common;
+using Xunit;
+
+namespace VykryvaniFaktur.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void LoginShowsTheUserAndRefusesAnUnknownOne()
+        {
+            Ui.Test(() =>
+            {
+                Db.Warehouse();
+                MainForm main = new MainForm();
+                main.Show();
+                List<string> messages = Ui.Run(() => Ui.Enter(main, "textBoxLogin", "novak"));
+                Assert.Empty(messages);
+                Assert.Equal("Přihlášen: Jan Novák", Ui.Get<Label>(main, "statusLabel").Text);
+
+                messages = Ui.Run(() => Ui.Enter(main, "textBoxLogin", "nikdo"));
+                Assert.Equal(new[] { "Uživatel nenalezen!" }, messages);
+                Assert.Equal(-1, UserObject.Instance.ID);
+                Assert.Equal("Přihlášen: ", Ui.Get<Label>(main, "statusLabel").Text);
+            });
+        }
+    }
+}
