@@ -55,8 +55,8 @@ namespace VykryvaniFaktur.Tests
 
         /// <summary>
         /// Runs the action; each modal form that opens meanwhile goes, in the order they open, to
-        /// the next answer, which reads it and closes it. A message box left without an answer is
-        /// closed with its first button. Returns the texts of the message boxes.
+        /// the next answer, which works in it and closes it. Message boxes are answered OK or Yes;
+        /// their texts are returned.
         /// </summary>
         public static List<string> Run(Action action, params Action<Form>[] answers)
         {
@@ -72,18 +72,32 @@ namespace VykryvaniFaktur.Tests
                         continue;
                     string text = Message(form);
                     if (text != null)
+                    {
                         messages.Add(text);
-                    // Answered after the tick: a timer does not tick again while its Tick runs.
-                    if (next < answers.Length)
+                        form.DialogResult = Get<MessageBoxButtons>(form, "msgbox_buttons") == MessageBoxButtons.YesNo ? DialogResult.Yes : DialogResult.OK;
+                    }
+                    else if (next < answers.Length)
+                    {
+                        // Answered after the tick: a timer does not tick again while its Tick runs.
                         form.BeginInvoke(answers[next++], form);
-                    else if (text != null)
-                        form.DialogResult = DialogResult.OK;
+                    }
                 }
             };
             timer.Start();
             try { action(); }
             finally { timer.Dispose(); }
             return messages;
+        }
+
+        /// <summary>
+        /// The start form, shown, with novak logged in.
+        /// </summary>
+        public static MainForm Start()
+        {
+            MainForm main = new MainForm();
+            main.Show();
+            Run(() => Enter(main, "textBoxLogin", "novak"));
+            return main;
         }
 
         /// <summary>
