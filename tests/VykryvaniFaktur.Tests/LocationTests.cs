@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using CYBEREL.WMS.Common;
+using CYBEREL.WMS.Database.Client;
 using Xunit;
 
 namespace VykryvaniFaktur.Tests
@@ -16,10 +18,32 @@ namespace VykryvaniFaktur.Tests
         }
 
         [Fact]
-        public void CodeOfWrongLengthIsRefused()
+        public void CodeOfWrongLengthOrPrefixIsRefused()
         {
             Exception error = Assert.Throws<Exception>(() => new Location("A/01/02/03/1"));
             Assert.Equal("Chybný kód lokace! Délka kódu neodpovídá!", error.Message);
+
+            try
+            {
+                Layout("L[Hall:1]/[Aisle:2]");
+                Assert.Equal("A", new Location("LA/01").Hall);
+                error = Assert.Throws<Exception>(() => new Location("XA/01"));
+                Assert.Equal("Prefix lokace neodpovídá požadovanému formátu!", error.Message);
+            }
+            finally
+            {
+                Layout(string.Empty);
+                typeof(Location).GetProperty("Prefix").GetSetMethod(true).Invoke(null, new object[] { null });
+            }
+        }
+
+        /// <summary>
+        /// Location reads the layout once a process: a new one needs its parse cleared.
+        /// </summary>
+        private static void Layout(string format)
+        {
+            ConfigHelper.Configuration.LocationStrFormat = format;
+            typeof(Location).GetField("_formatString", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
 }
