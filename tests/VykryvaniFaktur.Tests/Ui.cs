@@ -41,7 +41,8 @@ namespace VykryvaniFaktur.Tests
                         done.Set();
                     }
                 });
-                done.Wait();
+                if (!done.Wait(TimeSpan.FromMinutes(1)))
+                    throw new TimeoutException("The test's forms did not close.");
             }
             if (error != null)
                 throw new Exception(error.Message, error);
@@ -56,7 +57,7 @@ namespace VykryvaniFaktur.Tests
         /// <summary>
         /// Runs the action; each modal form that opens meanwhile goes, in the order they open, to
         /// the next answer, which works in it and closes it. Message boxes are answered OK or Yes;
-        /// their texts are returned.
+        /// their texts are returned, with the names of forms that no answer was left for.
         /// </summary>
         public static List<string> Run(Action action, params Action<Form>[] answers)
         {
@@ -80,6 +81,12 @@ namespace VykryvaniFaktur.Tests
                     {
                         // Answered after the tick: a timer does not tick again while its Tick runs.
                         form.BeginInvoke(answers[next++], form);
+                    }
+                    else
+                    {
+                        // A form the test did not expect is named among the messages and closed.
+                        messages.Add(form.Name);
+                        form.BeginInvoke((Action)form.Close);
                     }
                 }
             };
