@@ -8,7 +8,7 @@ namespace VykryvaniFaktur.Tests
     public class StartTests
     {
         [Fact]
-        public void LoginShowsTheUserAndRefusesAnUnknownOne()
+        public void LoginShowsTheUserAndAnUnknownOneLogsOut()
         {
             Ui.Test(() =>
             {
@@ -23,6 +23,10 @@ namespace VykryvaniFaktur.Tests
                 Assert.Equal(new[] { "Uživatel nenalezen!" }, messages);
                 Assert.Equal(-1, UserObject.Instance.ID);
                 Assert.Equal("Přihlášen: ", Ui.Get<Label>(main, "statusLabel").Text);
+
+                messages = Ui.Run(() => Ui.Click(main, "buttonPalettes"));
+                messages.AddRange(Ui.Run(() => Ui.Enter(main, "textBoxDoc", "FV1_1")));
+                Assert.Equal(new[] { "Přihlaste se!", "Přihlaste se!" }, messages);
             });
         }
     }
