@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
@@ -8,7 +9,7 @@ namespace VykryvaniFaktur.Tests
     public class SettingsTests
     {
         [Fact]
-        public void SavedHallsAreReadBackAndFilterTheItemLocations()
+        public void SavedHallsAreReadBackAndFilterTheItemListsLocations()
         {
             Ui.Test(() =>
             {
@@ -18,9 +19,10 @@ namespace VykryvaniFaktur.Tests
                          INSERT INTO FA (ID, Cislo, RelCR) VALUES (1, 'FV1', 2)
                          INSERT INTO FApol (ID, RefAg, Kod, MJ, Mnozstvi, RefSkz0, RelSkTyp) VALUES (1, 1, 'ZBOZI-A', 'ks', 2, 1, 1)
                          INSERT INTO CYBEREL_WMS.dbo.LocationItems (RefLocation, RefPhSkz, Amount) VALUES (1, 1, 20)
-                         INSERT INTO CYBEREL_WMS.dbo.LocationItems (RefLocation, RefPhSkz, Amount) VALUES (6, 1, 20)");
+                         INSERT INTO CYBEREL_WMS.dbo.LocationItems (RefLocation, RefPhSkz, Amount) VALUES (6, 1, 20)
+                         INSERT INTO CYBEREL_WMS.dbo.NumRanges (IDS, [Type], Counter) VALUES ('PR', 601, 0)");
                 MainForm main = Ui.Start();
-                string location = null;
+                string location = null, cartLocation = null;
 
                 Ui.Run(() => Ui.Click(main, "buttonSettings"),
                     settings =>
@@ -35,7 +37,21 @@ namespace VykryvaniFaktur.Tests
                         location = (string)((DataTable)Ui.Get<DataGrid>(invoice, "itemsDataGrid").DataSource).Rows[0]["Location"];
                         Ui.Click(invoice, "closeBtn");
                     });
+                List<string> messages = Ui.Run(() => Ui.Click(main, "buttonMultiDoc"),
+                    multi =>
+                    {
+                        Ui.Enter(multi, "kodTextBox", "FV1_1");
+                        Ui.Enter(multi, "textBoxCartLoc", "A/99/01/001/1");
+                        Ui.Click(multi, "backBtn");
+                    },
+                    items =>
+                    {
+                        cartLocation = (string)((DataView)Ui.Get<DataGrid>(items, "itemsDataGrid").DataSource)[0]["Location"];
+                        Ui.Click(items, "closeBtn");
+                    });
 
+                Assert.Empty(messages);
+                Assert.Equal("B-07-01-001-1", cartLocation);
                 Assert.Equal(new[] { "B" }, ConfigInfo.GetInstatnce().Halls);
                 Assert.Equal("VSECHNO", ConfigInfo.GetInstatnce().LoadAllCode);
                 Assert.Equal("07-01-001-1", location);

@@ -64,6 +64,7 @@ namespace VykryvaniFaktur.Tests
             List<string> messages = new List<string>();
             HashSet<Form> seen = new HashSet<Form>();
             int next = 0;
+            Exception failure = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
@@ -80,7 +81,13 @@ namespace VykryvaniFaktur.Tests
                     else if (next < answers.Length)
                     {
                         // Answered after the tick: a timer does not tick again while its Tick runs.
-                        form.BeginInvoke(answers[next++], form);
+                        // An answer that fails closes its form and fails the test.
+                        Action<Form> answer = answers[next++];
+                        form.BeginInvoke((Action)(() =>
+                        {
+                            try { answer(form); }
+                            catch (Exception ex) { failure = failure ?? ex; form.Close(); }
+                        }));
                     }
                     else
                     {
@@ -93,6 +100,8 @@ namespace VykryvaniFaktur.Tests
             timer.Start();
             try { action(); }
             finally { timer.Dispose(); }
+            if (failure != null)
+                throw failure;
             return messages;
         }
 
