@@ -20,10 +20,12 @@ namespace CYBEREL.WMS.Database.Client
         public static DataSet ExecuteQuery(string query, params SQLParameter[] parameters)
         {
             DataSet result = new DataSet();
-            using (DbConnection connection = CreateConnection())
+            ConnectionStringSettings settings = Settings();
+            DbProviderFactory factory = DbProviderFactories.GetFactory(settings.ProviderName);
+            using (DbConnection connection = CreateConnection(factory, settings))
             using (DbCommand command = CreateCommand(connection, query, parameters))
             {
-                DbDataAdapter adapter = Factory().CreateDataAdapter();
+                DbDataAdapter adapter = factory.CreateDataAdapter();
                 adapter.SelectCommand = command;
                 adapter.Fill(result);
             }
@@ -32,17 +34,13 @@ namespace CYBEREL.WMS.Database.Client
 
         public static int ExecuteNonQuery(string query, params SQLParameter[] parameters)
         {
-            using (DbConnection connection = CreateConnection())
+            ConnectionStringSettings settings = Settings();
+            using (DbConnection connection = CreateConnection(DbProviderFactories.GetFactory(settings.ProviderName), settings))
             using (DbCommand command = CreateCommand(connection, query, parameters))
             {
                 connection.Open();
                 return command.ExecuteNonQuery();
             }
-        }
-
-        private static DbProviderFactory Factory()
-        {
-            return DbProviderFactories.GetFactory(Settings().ProviderName);
         }
 
         private static ConnectionStringSettings Settings()
@@ -53,10 +51,10 @@ namespace CYBEREL.WMS.Database.Client
             return settings;
         }
 
-        private static DbConnection CreateConnection()
+        private static DbConnection CreateConnection(DbProviderFactory factory, ConnectionStringSettings settings)
         {
-            DbConnection connection = Factory().CreateConnection();
-            connection.ConnectionString = Settings().ConnectionString;
+            DbConnection connection = factory.CreateConnection();
+            connection.ConnectionString = settings.ConnectionString;
             return connection;
         }
 
