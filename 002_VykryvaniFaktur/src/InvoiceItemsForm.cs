@@ -589,7 +589,8 @@ namespace VykryvaniFaktur
                     Location lo = new Location(code);
                     string query = string.Empty;
 
-                    // A blocked location is refused by the Blocked column of the row read here.
+                    // A blocked or non-expedition location is refused by the Blocked and
+                    // ToExpedition columns of the row read here.
                     DataTable dt1 = DatabaseClient.ExecuteQuery("SELECT Locations.ID as LocationsID, ToExpedition, Blocked " +
                                                                 "FROM CYBEREL_WMS.dbo.Locations " +
                                                                 "LEFT JOIN CYBEREL_WMS.dbo.Halls ON Halls.ID = Locations.RefHall " +
@@ -603,6 +604,14 @@ namespace VykryvaniFaktur
                     if (dt1 != null && dt1.Rows.Count > 0 && Convert.ToBoolean(dt1.Rows[0]["Blocked"]))
                     {
                         MessageBox.Show("Lokace je blokovaná!", "Chyba", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+                        this.textBoxLocation.Focus();
+                        this.textBoxLocation.SelectAll();
+                        return;
+                    }
+
+                    if (dt1 != null && dt1.Rows.Count > 0 && !Convert.ToBoolean(dt1.Rows[0]["ToExpedition"]))
+                    {
+                        MessageBox.Show("Lokace není expediční!", "Chyba", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                         this.textBoxLocation.Focus();
                         this.textBoxLocation.SelectAll();
                         return;

@@ -143,7 +143,7 @@ namespace VykryvaniFaktur.Tests
         }
 
         [Fact]
-        public void LoadAllIsRefusedWithoutTheSeriesAllowingItAndAtABlockedLocation()
+        public void LoadAllIsRefusedWithoutTheSeriesAllowingItAndAtABlockedOrNonExpeditionLocation()
         {
             Ui.Test(() =>
             {
@@ -152,13 +152,15 @@ namespace VykryvaniFaktur.Tests
                          INSERT INTO FA (ID, Cislo, RelCR) VALUES (2, 'FV2', 1)
                          INSERT INTO FApol (ID, RefAg, Kod, MJ, Mnozstvi, RefSkz0, RelSkTyp) VALUES (1, 1, 'ZBOZI-A', 'ks', 3, 1, 1)
                          INSERT INTO FApol (ID, RefAg, Kod, MJ, Mnozstvi, RefSkz0, RelSkTyp) VALUES (2, 2, 'ZBOZI-A', 'ks', 3, 1, 1)
-                         INSERT INTO CYBEREL_WMS.dbo.LocationItems (RefLocation, RefPhSkz, Amount) VALUES (4, 1, 5)");
+                         INSERT INTO CYBEREL_WMS.dbo.LocationItems (RefLocation, RefPhSkz, Amount) VALUES (4, 1, 5)
+                         INSERT INTO CYBEREL_WMS.dbo.LocationItems (RefLocation, RefPhSkz, Amount) VALUES (3, 1, 5)");
                 MainForm main = Ui.Start();
                 Action<Form> loadAll = invoice =>
                 {
                     Ui.Enter(invoice, "textBoxPaleta", "#P1");
                     Ui.Enter(invoice, "textBoxEAN", "VSECHNO");
                     Ui.Enter(invoice, "textBoxLocation", "A/02/01/002/1");
+                    Ui.Enter(invoice, "textBoxLocation", "A/02/01/001/1");
                     Ui.Click(invoice, "closeBtn");
                 };
 
@@ -169,11 +171,14 @@ namespace VykryvaniFaktur.Tests
                 {
                     "Načítání všech položek není povolené pro tento doklad!",
                     "Načtěte nejprve EAN kód položky!",
+                    "Načtěte nejprve EAN kód položky!",
                     "Opravdu chcete načíst všechny položky z dané lokace?",
-                    "Lokace je blokovaná!"
+                    "Lokace je blokovaná!",
+                    "Opravdu chcete načíst všechny položky z dané lokace?",
+                    "Lokace není expediční!"
                 }, messages);
                 Assert.Equal(0, Db.Value("SELECT COUNT(*) FROM CYBEREL_WMS.dbo.Movements"));
-                Assert.Equal(5m, Convert.ToDecimal(Db.Value("SELECT Amount FROM CYBEREL_WMS.dbo.LocationItems")));
+                Assert.Equal(10m, Convert.ToDecimal(Db.Value("SELECT SUM(Amount) FROM CYBEREL_WMS.dbo.LocationItems")));
             });
         }
 
