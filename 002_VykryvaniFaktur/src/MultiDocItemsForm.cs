@@ -473,6 +473,7 @@ namespace VykryvaniFaktur
                             {
                                 _items.Rows.Remove(_actItem);
                             }
+                            _actItem = null;
 
                             // Refreshes the grid without rebuilding the table style.
                             loadDataToGridView(false);

@@ -44,18 +44,19 @@ namespace VykryvaniFaktur.Tests
                         before = Rows(items);
                         Ui.Enter(items, "textBoxEAN", "1001");
                         Ui.Enter(items, "textBoxLocation", "A/01/02/003/1");
+                        Ui.Enter(items, "textBoxLocation", "A/01/02/003/1");
                         after = Rows(items);
                         Ui.Click(items, "closeBtn");
                     });
 
-                Assert.Empty(messages);
+                Assert.Equal(new[] { "Načtěte nejprve EAN kód položky!" }, messages);
                 Assert.Equal("Převod č. PR7", header);
                 Assert.Equal("ZBOZI-A ks 0/2,ZBOZI-B Ks 0/4", before);
                 Assert.Equal("ZBOZI-A ks 1/2,ZBOZI-B Ks 0/4", after);
                 DataRow transfer = Db.Query(@"SELECT Inventaries.ID, Number, Inventaries.[Type], RefDestLocation FROM CYBEREL_WMS.dbo.Inventaries
                                               INNER JOIN CYBEREL_WMS.dbo.Transfers ON Transfers.RefInventary = Inventaries.ID").Rows[0];
                 Assert.Equal("PR7 601 5", transfer["Number"] + " " + transfer["Type"] + " " + transfer["RefDestLocation"]);
-                DataRow movement = Db.Query("SELECT * FROM CYBEREL_WMS.dbo.Movements").Rows[0];
+                DataRow movement = Db.Query("SELECT * FROM CYBEREL_WMS.dbo.Movements").Rows.Cast<DataRow>().Single();
                 Assert.Equal("201 1 5 1", movement["Type"] + " " + movement["RefSrcLocation"] + " " + movement["RefDestLocation"] + " " + Convert.ToDecimal(movement["Amount"]));
                 Assert.Equal(Db.Value("SELECT ID FROM CYBEREL_WMS.dbo.InventaryItems WHERE RefInventary = " + transfer["ID"]), movement["RefInventaryItem"]);
                 Assert.Equal("1 1 19,5 1 1", string.Join(",", Db.Query("SELECT RefLocation, RefPhSkz, Amount FROM CYBEREL_WMS.dbo.LocationItems ORDER BY ID").Rows.Cast<DataRow>()
