@@ -724,8 +724,8 @@ namespace VykryvaniFaktur
 						            "SELECT ID, 1203, GETDATE(), GETDATE(), 'Načten ND štítek ' + VPrNDStitekCislo, 'Načten ND štítek ' + VPrNDStitekCislo, @user, 8 FROM SKMP WHERE Cislo = @Cislo";
                         }
 
-                        // The @Note parameter is the pallet text without its first character,
-                        // which is the prefix. An empty pallet box gives an empty note.
+                        // The @Note parameter is the pallet number as loadPalette stores it: the
+                        // pallet text without its prefix. An empty pallet box gives an empty note.
                         DatabaseClient.ExecuteNonQuery(query,
                             new SQLParameter("LocationID", dt1.Rows[0]["LocationsID"]),
                             new SQLParameter("Cislo", _cisloFA), 
@@ -733,7 +733,7 @@ namespace VykryvaniFaktur
                             new SQLParameter("@user", UserObject.Instance.UserName),
                             new SQLParameter("@UserID", UserObject.Instance.ID),
                             new SQLParameter("@Terminal", UserObject.Instance.Terminal),
-                            new SQLParameter("@Note", this.textBoxPaleta.Text.Length > 0 ? this.textBoxPaleta.Text.Substring(1) : string.Empty),
+                            new SQLParameter("@Note", this.textBoxPaleta.Text.Length > 0 && this.textBoxPaleta.Text[0] == PALETA_PREFIX ? this.textBoxPaleta.Text.Substring(1) : this.textBoxPaleta.Text),
                             new SQLParameter("@RefPalette", this._paletteID));
 
                         loadDataToGridView(false);
@@ -944,7 +944,7 @@ namespace VykryvaniFaktur
                                     new SQLParameter("@UserID", UserObject.Instance.ID),
                                     new SQLParameter("@Terminal", UserObject.Instance.Terminal),
                                     new SQLParameter("@Cislo", _cisloFA),
-                                    new SQLParameter("@Note", this.textBoxPaleta.Text.Length > 0 ? this.textBoxPaleta.Text.Substring(1) : string.Empty),
+                                    new SQLParameter("@Note", this.textBoxPaleta.Text.Length > 0 && this.textBoxPaleta.Text[0] == PALETA_PREFIX ? this.textBoxPaleta.Text.Substring(1) : this.textBoxPaleta.Text),
                                     new SQLParameter("@RefID", _actItem["ID"]),
                                     new SQLParameter("@RefPhSkz", _actItem["RefSkz0"]),
                                     new SQLParameter("@LocationID", dt1.Rows[0]["LocationsID"]),
