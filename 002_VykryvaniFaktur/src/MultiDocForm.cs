@@ -363,7 +363,7 @@ namespace VykryvaniFaktur
                             // merged into it. FV must stay first, or the merge would target an
                             // empty table with no schema.
                             allItems = DatabaseClient.ExecuteQuery("SELECT Skz.ID as SkzID, Skz.EAN, FApol.Kod, FApol.MJ, SUM(ISNULL(FApol.Mnozstvi, 0)) as Mnozstvi, " +
-                                                                "0 as VPrKontrolPoc,\r\n" +
+                                                                "0.0 as VPrKontrolPoc,\r\n" +
                                                         "'----' as Location, 1 as LocationOrder\r\n" +
                                                                 "FROM FApol " +
                                                                 "INNER JOIN FA ON FA.ID = FApol.RefAg " +
@@ -388,7 +388,7 @@ namespace VykryvaniFaktur
                         {
                             filter = "(" + filter + ")";
                             allItems.Merge(DatabaseClient.ExecuteQuery("SELECT SKz.ID as SkzID, Skz.EAN, SKPVpol.Kod, SKPVpol.MJ, SUM(ISNULL(SKPVpol.Mnozstvi, 0)) as Mnozstvi, " +
-                                                                "0 as VPrKontrolPoc,\r\n" +
+                                                                "0.0 as VPrKontrolPoc,\r\n" +
                                                         "'----' as Location, 1 as LocationOrder\r\n" +
                                                                 "FROM SKPVpol " +
                                                                 "INNER JOIN SKPV ON SKPV.ID = SKPVpol.RefAg " +
@@ -417,7 +417,7 @@ namespace VykryvaniFaktur
                             // SKMPpol.MJ, so different MJ values give separate rows that carry the
                             // same unit.
                             allItems.Merge(DatabaseClient.ExecuteQuery("SELECT Skz.ID as SkzID, Skz.EAN, SKMPpol.Kod, 'Ks' as MJ, SUM(ISNULL(SKMPpol.Mnozstvi, 0)) as Mnozstvi, " +
-                                                                "0 as VPrKontrolPoc,\r\n" +
+                                                                "0.0 as VPrKontrolPoc,\r\n" +
                                                         "'----' as Location, 1 as LocationOrder\r\n" +
                                                                 "FROM SKMPpol " +
                                                                 "INNER JOIN SKMP ON SKMP.ID = SKMPpol.RefAg " +
