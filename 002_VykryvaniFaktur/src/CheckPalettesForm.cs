@@ -249,15 +249,15 @@ namespace VykryvaniFaktur
                             {
                                 // The mismatch route asks for the inspection code and passes the
                                 // ERROR state.
-                                CheckPalettesBarcodeForm frm = new CheckPalettesBarcodeForm("KONTROLA!\r\nNačtěte kód pro potvrzení.", KONTROLA_CODE, SystemTypes.States.ERROR, "Nesedící váha!", this.numericUpDown1.Value, (int)tbl.Rows[0]["ID"]);
-                                frm.ShowDialog();
+                                using (CheckPalettesBarcodeForm frm = new CheckPalettesBarcodeForm("KONTROLA!\r\nNačtěte kód pro potvrzení.", KONTROLA_CODE, SystemTypes.States.ERROR, "Nesedící váha!", this.numericUpDown1.Value, (int)tbl.Rows[0]["ID"]))
+                                    frm.ShowDialog();
                             }
                             else
                             {
                                 // The match route asks for the ramp code, passes the OK state
                                 // and sends no error text.
-                                CheckPalettesBarcodeForm frm = new CheckPalettesBarcodeForm("RAMPA!\r\nNačtěte kód pro potvrzení.", RAMPA_CODE, SystemTypes.States.OK, string.Empty, this.numericUpDown1.Value, (int)tbl.Rows[0]["ID"]);
-                                frm.ShowDialog();
+                                using (CheckPalettesBarcodeForm frm = new CheckPalettesBarcodeForm("RAMPA!\r\nNačtěte kód pro potvrzení.", RAMPA_CODE, SystemTypes.States.OK, string.Empty, this.numericUpDown1.Value, (int)tbl.Rows[0]["ID"]))
+                                    frm.ShowDialog();
                             }
                             // The fields are cleared and focus is reset only after the modal
                             // dialog closes, ready for the next pallet whatever the worker did in
