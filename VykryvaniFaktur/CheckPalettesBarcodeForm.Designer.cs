@@ -144,7 +144,7 @@ namespace VykryvaniFaktur
             this.KeyPreview = true;
             this.Name = "CheckPalettesBarcodeForm";
             this.Text = "Vykrývání faktur";
-            this.Load += new System.EventHandler(this.CheckPalettesForm_Load);
+            this.Load += new System.EventHandler(this.CheckPalettesBarcodeForm_Load);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.KeyboardKeyDown);
             this.panel1.ResumeLayout(false);
             this.ResumeLayout(false);

@@ -64,7 +64,7 @@ namespace VykryvaniFaktur
         /// <summary>
         /// Form načten
         /// </summary>   
-        private void CheckPalettesForm_Load(object sender, EventArgs e)
+        private void CheckPalettesBarcodeForm_Load(object sender, EventArgs e)
         {
             // Je formulář spuštěn na WinCE zařízení? Pokud ano, tak formulář roztáhne na celou plochu
             if (Environment.OSVersion.Platform.ToString() == "WinCE")

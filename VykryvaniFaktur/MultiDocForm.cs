@@ -84,7 +84,7 @@ namespace VykryvaniFaktur
             this.backBtn.Size = new System.Drawing.Size(89, 39);
             this.backBtn.TabIndex = 13;
             this.backBtn.Text = "Zpět";
-            this.backBtn.Click += new System.EventHandler(this.logoffBtn_Click);
+            this.backBtn.Click += new System.EventHandler(this.backBtn_Click);
             // 
             // label2
             // 
@@ -300,7 +300,7 @@ namespace VykryvaniFaktur
             }
         }
 
-        private void logoffBtn_Click(object sender, EventArgs e)
+        private void backBtn_Click(object sender, EventArgs e)
         {
             back();
         }

@@ -198,9 +198,9 @@ namespace VykryvaniFaktur
             this.Font = new Font("Arial", 15F, FontStyle.Regular);
             this.FormBorderStyle = FormBorderStyle.None;
             this.KeyPreview = true;
-            this.Name = "InvoiceItemsForm";
+            this.Name = "MultiDocItemsForm";
             this.Text = "Vykrývání faktur";
-            this.Load += new EventHandler(this.InvoiceItemsForm_Load);
+            this.Load += new EventHandler(this.MultiDocItemsForm_Load);
             this.KeyDown += new KeyEventHandler(this.KeyboardKeyDown);
             this.panel1.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -523,7 +523,7 @@ namespace VykryvaniFaktur
             }
         }
 
-        private void InvoiceItemsForm_Load(object sender, EventArgs e)
+        private void MultiDocItemsForm_Load(object sender, EventArgs e)
         {
             // On Windows CE the form is sized to the screen by hand, while desktop builds use a
             // maximized window.
