@@ -23,7 +23,7 @@ namespace VykryvaniFaktur
         private decimal _weight;
         private decimal _toleranceGram;
 
-        public CheckPalettesBarcodeForm(string text, string code, States state, string stateTxt, decimal weigth, int paletteID)
+        public CheckPalettesBarcodeForm(string text, string code, States state, string stateTxt, decimal weight, int paletteID)
         {
             this.InitializeComponent();
 
@@ -33,7 +33,7 @@ namespace VykryvaniFaktur
             _stateTxt = stateTxt;
 
             _paletteID = paletteID;
-            _weight = weigth;
+            _weight = weight;
 
             labelText.Text = text;
         }

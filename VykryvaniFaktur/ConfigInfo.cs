@@ -35,7 +35,7 @@ namespace VykryvaniFaktur
         /// <summary>
         /// Nastavení načtené ze souboru při prvním použití
         /// </summary>
-        public static ConfigInfo GetInstatnce()
+        public static ConfigInfo GetInstance()
         {
             if (_instance == null)
             {
@@ -61,7 +61,7 @@ namespace VykryvaniFaktur
         {
             using (StreamWriter writer = new StreamWriter(FilePath))
             {
-                new XmlSerializer(typeof(ConfigInfo)).Serialize(writer, GetInstatnce());
+                new XmlSerializer(typeof(ConfigInfo)).Serialize(writer, GetInstance());
             }
         }
     }

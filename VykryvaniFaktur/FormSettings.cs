@@ -24,7 +24,7 @@ namespace VykryvaniFaktur
 
             // Each hall is written with a trailing ';', so the box reads like "A;B;". Save splits
             // on ';' and skips the empty last part.
-            foreach (string hall in ConfigInfo.GetInstatnce().Halls)
+            foreach (string hall in ConfigInfo.GetInstance().Halls)
             {
                 TextBoxHalls.Text += hall + ';';
             }
@@ -65,13 +65,13 @@ namespace VykryvaniFaktur
             // The list is cleared before it is refilled, so halls removed from the box are
             // dropped. Empty parts from ";;" or a trailing ';' are skipped, and duplicates are
             // kept as typed.
-            ConfigInfo.GetInstatnce().Halls.Clear();
+            ConfigInfo.GetInstance().Halls.Clear();
             string[] halls = TextBoxHalls.Text.Split(';');
             foreach (string hall in halls)
             {
                 if (!String.IsNullOrEmpty(hall))
                 {
-                    ConfigInfo.GetInstatnce().Halls.Add(hall);
+                    ConfigInfo.GetInstance().Halls.Add(hall);
                 }
             }
             // The halls are persisted before the form closes. If saving throws, the form stays

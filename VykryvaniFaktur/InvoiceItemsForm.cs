@@ -211,7 +211,7 @@ namespace VykryvaniFaktur
                 // Builds " AND (Halls.ShortCut = @Hall0 OR Halls.ShortCut = @Hall1)" from the
                 // configured halls, with one parameter per hall. With no halls configured, haly
                 // stays empty and stock is searched in every hall.
-                foreach (var item in ConfigInfo.GetInstatnce().Halls)
+                foreach (var item in ConfigInfo.GetInstance().Halls)
                 {
                     string hallParam = "@Hall" + hallIndex++;
                     haly += string.IsNullOrEmpty(haly) ? " AND (Halls.ShortCut = " + hallParam : " OR Halls.ShortCut = " + hallParam;
@@ -387,7 +387,7 @@ namespace VykryvaniFaktur
             {
                 // The load-all code is allowed only when the document's number series has
                 // VPrWMSDovolVse = 1. Otherwise LoadAll is reset to false.
-                if (code == ConfigInfo.GetInstatnce().LoadAllCode)
+                if (code == ConfigInfo.GetInstance().LoadAllCode)
                 {
                     string query = string.Empty;
 
@@ -552,7 +552,7 @@ namespace VykryvaniFaktur
             {
                 // Load-all mode is chosen by the EAN box still holding the load-all code, not by
                 // the LoadAll flag alone.
-                if (this.textBoxEAN.Text == ConfigInfo.GetInstatnce().LoadAllCode)
+                if (this.textBoxEAN.Text == ConfigInfo.GetInstance().LoadAllCode)
                 {
                     if (!LoadAll)
                     {

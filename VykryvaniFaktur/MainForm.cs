@@ -267,13 +267,13 @@ namespace VykryvaniFaktur
 
             try
             {
-                string[] expectedSpell = textBoxDoc.Text.Split('_');
+                string[] codeParts = textBoxDoc.Text.Split('_');
                 int sklad;
                 PackCountForm.DocType docType;
-                if (expectedSpell.Length == 2 && int.TryParse(expectedSpell[1], out sklad)
-                    && MultiDocForm.loadDoc(expectedSpell[0], expectedSpell[1], out docType).Rows.Count > 0)
+                if (codeParts.Length == 2 && int.TryParse(codeParts[1], out sklad)
+                    && MultiDocForm.loadDoc(codeParts[0], codeParts[1], out docType).Rows.Count > 0)
                 {
-                    using (InvoiceItemsForm frm = new InvoiceItemsForm(expectedSpell[0], sklad, docType))
+                    using (InvoiceItemsForm frm = new InvoiceItemsForm(codeParts[0], sklad, docType))
                     {
                         frm.ShowDialog();
                     }

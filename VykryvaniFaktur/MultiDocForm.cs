@@ -265,11 +265,11 @@ namespace VykryvaniFaktur
             {
                 // The scanned code must be exactly two parts, number_store. "123_5" yields number
                 // "123" and store "5"; "123" or "1_2_3" is rejected.
-                string[] expectedSpell = kodTextBox.Text.Split('_');
-                if (expectedSpell.Count() == 2)
+                string[] codeParts = kodTextBox.Text.Split('_');
+                if (codeParts.Count() == 2)
                 {
                     PackCountForm.DocType docType = PackCountForm.DocType.FV;
-                    DataTable loaded = loadDoc(expectedSpell[0], expectedSpell[1], out docType);
+                    DataTable loaded = loadDoc(codeParts[0], codeParts[1], out docType);
 
                     // A well-formed code that matches no document gives no message and keeps the
                     // text in the box.
@@ -280,7 +280,7 @@ namespace VykryvaniFaktur
                         if(!_docs.Exists(p => p.ID == (int)loaded.Rows[0]["ID"] && p.Type == docType))
                         {
                             listBoxDocs.Items.Add(loaded.Rows[0]["Cislo"].ToString());
-                            DocItem d = new DocItem() { ID = (int)loaded.Rows[0]["ID"], Number = loaded.Rows[0]["Cislo"].ToString(), Type = docType, Store = expectedSpell[1] };
+                            DocItem d = new DocItem() { ID = (int)loaded.Rows[0]["ID"], Number = loaded.Rows[0]["Cislo"].ToString(), Type = docType, Store = codeParts[1] };
                             _docs.Add(d);
                         }
                         kodTextBox.Text = String.Empty;
@@ -334,7 +334,7 @@ namespace VykryvaniFaktur
                 {
                     DataTable allItems = new DataTable();
                     string halls = string.Empty;
-                    foreach (string hall in ConfigInfo.GetInstatnce().Halls)
+                    foreach (string hall in ConfigInfo.GetInstance().Halls)
                     {
                         // Builds an OR group over hall shortcuts from configuration. The resulting
                         // string is not used by any query in this method.
@@ -442,8 +442,8 @@ namespace VykryvaniFaktur
                                     // in several rows, one per Kod/MJ group and per document type
                                     // after merging, so the deduction has to be spread over all of
                                     // them.
-                                    DataRow[] locatonItemRows = allItems.Select("SkzID = " + row["RefPhSkz"]);
-                                    if (locatonItemRows.Count() > 0)
+                                    DataRow[] docItemRows = allItems.Select("SkzID = " + row["RefPhSkz"]);
+                                    if (docItemRows.Count() > 0)
                                     {
                                         // Walks the matching document rows in order and spends
                                         // this cart row's Amount on each row's still-open
@@ -452,14 +452,14 @@ namespace VykryvaniFaktur
                                         // against open quantities 5 and 4 fills the first row
                                         // (VPrKontrolPoc becomes 5, Amount drops to 2), then the
                                         // second row gets VPrKontrolPoc 2 and Amount ends at 0.
-                                        for (int i = 0; (Convert.ToDecimal(row["Amount"]) > new decimal(0)) && i < locatonItemRows.Length; i++)
+                                        for (int i = 0; (Convert.ToDecimal(row["Amount"]) > new decimal(0)) && i < docItemRows.Length; i++)
                                         {
-                                            if (Convert.ToDecimal(row["Amount"]) < (Convert.ToDecimal(locatonItemRows[i]["Mnozstvi"]) - Convert.ToDecimal(locatonItemRows[i]["VPrKontrolPoc"])))
+                                            if (Convert.ToDecimal(row["Amount"]) < (Convert.ToDecimal(docItemRows[i]["Mnozstvi"]) - Convert.ToDecimal(docItemRows[i]["VPrKontrolPoc"])))
                                             {
                                                 // Amount is strictly less than the open quantity
                                                 // here, so it is used up entirely and the row stays
                                                 // partly open.
-                                                locatonItemRows[i]["VPrKontrolPoc"] = Convert.ToDecimal(locatonItemRows[i]["VPrKontrolPoc"]) + Convert.ToDecimal(row["Amount"]);
+                                                docItemRows[i]["VPrKontrolPoc"] = Convert.ToDecimal(docItemRows[i]["VPrKontrolPoc"]) + Convert.ToDecimal(row["Amount"]);
                                                 row["Amount"] = 0;
                                             }
                                             else
@@ -469,8 +469,8 @@ namespace VykryvaniFaktur
                                                 // remainder carries over. With Amount 5 and open 5,
                                                 // Amount becomes 0 and VPrKontrolPoc becomes
                                                 // Mnozstvi.
-                                                row["Amount"] = Convert.ToDecimal(row["Amount"]) - (Convert.ToDecimal(locatonItemRows[i]["Mnozstvi"]) - Convert.ToDecimal(locatonItemRows[i]["VPrKontrolPoc"]));
-                                                locatonItemRows[i]["VPrKontrolPoc"] = Convert.ToDecimal(locatonItemRows[i]["Mnozstvi"]);
+                                                row["Amount"] = Convert.ToDecimal(row["Amount"]) - (Convert.ToDecimal(docItemRows[i]["Mnozstvi"]) - Convert.ToDecimal(docItemRows[i]["VPrKontrolPoc"]));
+                                                docItemRows[i]["VPrKontrolPoc"] = Convert.ToDecimal(docItemRows[i]["Mnozstvi"]);
                                             }
 
                                         }

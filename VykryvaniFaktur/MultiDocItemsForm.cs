@@ -235,7 +235,7 @@ namespace VykryvaniFaktur
             {
                 if(String.IsNullOrEmpty(_halls))
                 {
-                    foreach(string hall in ConfigInfo.GetInstatnce().Halls)
+                    foreach(string hall in ConfigInfo.GetInstance().Halls)
                     {
                         string safeHall = (hall ?? string.Empty).Replace("'", "''");
                         // Builds the hall filter once, for example halls A and B give " AND

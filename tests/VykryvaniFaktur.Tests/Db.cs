@@ -38,7 +38,7 @@ namespace VykryvaniFaktur.Tests
         public static void Warehouse()
         {
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tests.db"));
-            ConfigInfo.GetInstatnce().Halls.Clear();
+            ConfigInfo.GetInstance().Halls.Clear();
             Run(@"INSERT INTO CYBEREL_WMS.dbo.Users (IDS, Text, Admin) VALUES ('novak', 'Jan Novák', 0)
                   INSERT INTO CYBEREL_WMS.dbo.Halls (ShortCut) VALUES ('A')
                   INSERT INTO CYBEREL_WMS.dbo.Locations (RefHall, Aisle, Rack, Floor, Window, [Order], ToExpedition, Blocked) VALUES (1, '01', '02', '003', '1', 1, 1, 0)

@@ -52,8 +52,8 @@ namespace VykryvaniFaktur.Tests
 
                 Assert.Empty(messages);
                 Assert.Equal("B-07-01-001-1", cartLocation);
-                Assert.Equal(new[] { "B" }, ConfigInfo.GetInstatnce().Halls);
-                Assert.Equal("VSECHNO", ConfigInfo.GetInstatnce().LoadAllCode);
+                Assert.Equal(new[] { "B" }, ConfigInfo.GetInstance().Halls);
+                Assert.Equal("VSECHNO", ConfigInfo.GetInstance().LoadAllCode);
                 Assert.Equal("07-01-001-1", location);
             });
         }
