@@ -452,7 +452,7 @@ namespace VykryvaniFaktur
                                         // against open quantities 5 and 4 fills the first row
                                         // (VPrKontrolPoc becomes 5, Amount drops to 2), then the
                                         // second row gets VPrKontrolPoc 2 and Amount ends at 0.
-                                        for (int i = 0; (Convert.ToDecimal(row["Amount"]) > new decimal(0)) && i < docItemRows.Length; i++)
+                                        for (int i = 0; (Convert.ToDecimal(row["Amount"]) > decimal.Zero) && i < docItemRows.Length; i++)
                                         {
                                             if (Convert.ToDecimal(row["Amount"]) < (Convert.ToDecimal(docItemRows[i]["Mnozstvi"]) - Convert.ToDecimal(docItemRows[i]["VPrKontrolPoc"])))
                                             {
@@ -510,7 +510,7 @@ namespace VykryvaniFaktur
                         //Get new number for document
                         DataTable numRangeTable = DatabaseClient.ExecuteQuery("DECLARE @noveCislo varchar(20);\r\n" +
                                             "DECLARE @Prefix varchar(20);\r\n" +
-                                            "SET @Prefix = (SELECT TOP 1 IDS FROM CYBEREL_WMS.dbo.NumRanges WHERE Type = " + 601 + ");\r\n" +
+                                            "SET @Prefix = (SELECT TOP 1 IDS FROM CYBEREL_WMS.dbo.NumRanges WHERE Type = " + (int)SystemTypes.DocTypes.TRANSFERS + ");\r\n" +
                                             "EXEC CYBEREL_WMS.dbo.PROC_NumRangeIncrease @Prefix, @noveCislo output,  Inventaries;\r\n" +
                                             "SELECT @noveCislo;"
                                             ).Tables[0];
@@ -522,7 +522,7 @@ namespace VykryvaniFaktur
 
                         //Insert tranfer table
                         DataTable transferTable = DatabaseClient.ExecuteQuery("declare @ID table (ID int);\r\n" +
-                                                                    "insert into CYBEREL_WMS.dbo.Inventaries ([Date],Text,ToImport,Number,DateCreate,Creator, [Type]) output inserted.ID INTO @ID values (GETDATE(),@text,0,@number,GETDATE(),@user, " + 601 + "); \r\n" +
+                                                                    "insert into CYBEREL_WMS.dbo.Inventaries ([Date],Text,ToImport,Number,DateCreate,Creator, [Type]) output inserted.ID INTO @ID values (GETDATE(),@text,0,@number,GETDATE(),@user, " + (int)SystemTypes.DocTypes.TRANSFERS + "); \r\n" +
                                                                     "INSERT INTO CYBEREL_WMS.dbo.Transfers (RefInventary, RefSrcLocation, RefDestLocation) SELECT ID, null,@RefDestLocation FROM @ID\r\n" +
                                                                     "SELECT ID FROM @ID",
                                                                         new SQLParameter("text", "Převod na košík"),

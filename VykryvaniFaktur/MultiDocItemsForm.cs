@@ -461,7 +461,7 @@ namespace VykryvaniFaktur
                                                 new SQLParameter{Name="@refLocationItem", Value = locations.Rows[0]["LocationItemsID"].ToString()}, 
                                                 new SQLParameter{Name="@refDestLocation", Value = _refDestLocation}, 
                                                 new SQLParameter{Name="@amount", Value = amount}, 
-                                                new SQLParameter{Name="@movementType", Value = 201}, 
+                                                new SQLParameter{Name="@movementType", Value = (int)SystemTypes.MovementTypes.TRANSFER}, 
                                                 new SQLParameter{Name="@user", Value = UserObject.Instance.ID}, 
                                                 new SQLParameter{Name="@terminal", Value = UserObject.Instance.Terminal}});  
 
