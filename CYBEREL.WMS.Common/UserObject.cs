@@ -44,8 +44,7 @@ namespace CYBEREL.WMS.Common
         /// </summary>
         public void Login(string login, string version)
         {
-            String stm = String.Empty;
-            stm = "SELECT ID, IDS, Text, Admin FROM CYBEREL_WMS.dbo.Users WHERE IDS = @Login";
+            String stm = "SELECT ID, IDS, Text, Admin FROM CYBEREL_WMS.dbo.Users WHERE IDS = @Login";
 
             System.Data.DataTable dt = DatabaseClient.ExecuteQuery(stm, new SQLParameter[] { new SQLParameter()
             {

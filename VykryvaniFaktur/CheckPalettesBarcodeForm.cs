@@ -21,7 +21,6 @@ namespace VykryvaniFaktur
         private string _stateTxt;
         private int _paletteID;
         private decimal _weight;
-        private decimal _toleranceGram;
 
         public CheckPalettesBarcodeForm(string text, string code, States state, string stateTxt, decimal weight, int paletteID)
         {

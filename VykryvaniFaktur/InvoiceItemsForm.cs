@@ -826,7 +826,6 @@ namespace VykryvaniFaktur
                                     }
                                 }
 
-                                query = string.Empty;
                                 string query2 = string.Empty;
 
                                 if (_typ == PackCountForm.DocType.FV)
