@@ -149,8 +149,8 @@ namespace CYBEREL.WMS.Common
                 // Text before the first field becomes a prefix every raw code must start with.
                 // That text is unchanged by the token replacement, so the index is valid in the
                 // raw layout too.
-                bool containsHALL = locItems.Any(p => p.Key == 0);
-                if (!containsHALL)
+                bool startsWithField = locItems.Any(p => p.Key == 0);
+                if (!startsWithField)
                     Prefix = locStrFormat.Substring(0, locItems.Min(p => p.Key));
 
                 // Left to right, each name is replaced by zeros of its width, so later offsets
